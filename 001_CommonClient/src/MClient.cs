@@ -1,0 +1,449 @@
+using Common.Foundation;
+using Common.Interface.Default;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace Common.Client
+{
+    [Serializable]
+    public class MClient
+    {
+        public delegate void OnRecvedHandle(object sender, MessagePackage e);
+        public event OnRecvedHandle OnRecved;
+        private TcpClient m_socketClient;
+
+        private int m_MinLength;
+        private int m_recvCount;
+        private bool m_run;
+        
+        private Queue<Byte[]> m_datagramQueue;
+
+        public MClient(string ip, int port, WelcomInfo welcom)
+        {
+            // The default name is built from minutes, seconds and tenths, so two clients created
+            // within the same tenth of a second get the same name.
+            InitClient("C" + DateTime.Now.ToString("mmssf"), ip, port, welcom);
+        }
+
+        public MClient(string clientName, string ip, int port, WelcomInfo welcom)
+        {
+            InitClient(clientName, ip, port, welcom);
+        }
+
+
+        public void InitClient(string clientName, string ip, int port, WelcomInfo welcom)
+        {
+            Welcom = welcom;
+            logPath = GetType().Assembly.Location;
+            // The path is cut at the last backslash, which assumes a Windows path separator.
+            logPath = logPath.Substring(0, logPath.LastIndexOf("\\"));
+            logPath = Path.Combine(logPath, "Log");
+            if (!Directory.Exists(logPath))
+            {
+                Directory.CreateDirectory(logPath);
+            }
+            logPath = Path.Combine(logPath, string.Format("Client{0}.txt", DateTime.Now.ToString("yyMMdd")));
+            ClientName = clientName;
+            IpAddress = ip;
+            Port = port;
+
+            // This is the name length plus 10 framing bytes.
+            m_MinLength = Encoding.UTF8.GetBytes(ClientName).Length + 10;
+            m_run = true;
+            // The queue worker starts before any connection exists. It waits while the socket is
+            // null and only stops when m_run becomes false.
+            ThreadPool.QueueUserWorkItem(new WaitCallback(CheckDatagramQueue));
+        }
+
+        public string ClientName { get; set; }
+        public string IpAddress { get; set; }
+        public int Port { get; set; }
+        public WelcomInfo Welcom { get; set; }
+        private string logPath { get; set; }
+        private GameByteArray LeftBuffer;
+        private int needLen;
+
+        public bool Connected
+        {
+            get
+            {
+                try
+                {
+                    if (m_socketClient == null)
+                        return false;
+                    return m_socketClient.Connected;
+                }
+                catch
+                {
+                    return false;
+                }
+            }
+        }
+
+        private void MyConnect()
+        {
+            try
+            {
+                // Drops any existing socket first so that two connections never read into the same
+                // queue.
+                if (m_socketClient != null)
+                    Disconnect();
+                // A new queue is created on every connect, so chunks not yet processed from the
+                // previous connection are lost.
+                m_datagramQueue = new Queue<byte[]>();
+                m_socketClient = new TcpClient(IpAddress, Port);
+                m_socketClient.ReceiveTimeout = 30000;
+                if (m_socketClient != null && m_socketClient.Connected)
+                {
+                    // The welcome message with operation code 10000 must go out before reading
+                    // begins; it is the first frame on every new connection.
+                    Send(BMessage.GetBytes(ClientName, 10000, Welcom));
+                    AsyncRead(m_socketClient);
+                }
+            }
+            catch (Exception ex)
+            {
+                AddInfo("Connect Err " + ex.Message);
+            }
+        }
+
+
+        public void Connect()
+        {
+            try
+            {
+                if (m_socketClient != null)
+                    Disconnect();
+                StartConnect();
+            }
+            catch (Exception ex)
+            {
+                AddInfo("Connect Err " + ex.Message);
+            }
+        }
+
+        private void StartConnect()
+        {
+            m_datagramQueue = new Queue<byte[]>();
+            m_socketClient = new TcpClient();
+            m_socketClient.ReceiveTimeout = 30000;
+            // Connects asynchronously; the welcome message and reading start in EndConnect, not
+            // here.
+            m_socketClient.BeginConnect(this.IpAddress, this.Port, new AsyncCallback(EndConnect), m_socketClient);
+        }
+
+        private void EndConnect(IAsyncResult iar)
+        {
+            try
+            {
+                // Takes the socket from the async state so it refers to the client this connect
+                // was started for.
+                m_socketClient = (TcpClient)iar.AsyncState;
+                m_socketClient.EndConnect(iar);
+                if (m_socketClient != null && m_socketClient.Connected)
+                {
+                    Send(BMessage.GetBytes(ClientName, 10000, Welcom));
+                    AsyncRead(m_socketClient);
+                }
+            }
+            catch (Exception ex)
+            {
+                AddInfo("EndConnect exception " + ex.Message);
+            }
+        }
+
+
+        public void Disconnect()
+        {
+            // The lock keeps concurrent closes from hitting a socket that another thread has
+            // already set to null.
+            lock (this)
+            {
+                if (m_socketClient == null)
+                {
+                    return;
+                }
+
+                try
+                {
+                    m_socketClient.Close();
+                    AddInfo("client disconnected successfully.");
+                }
+                catch (Exception err)
+                {
+                    AddInfo("client disconnected exception: " + err.Message);
+                }
+                finally
+                {
+                    m_socketClient = null;
+                }
+            }
+        }
+
+        public void CloseClientSocket()
+        {
+            try
+            {
+                m_run = false;
+                // This only stops the queue worker and the underlying socket. m_socketClient stays
+                // set, so Connected and Send still see the old client.
+                m_socketClient.Client.Shutdown(SocketShutdown.Both);
+                m_socketClient.Client.Close();
+                m_socketClient.Client = null;
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// 开始异步读取数据
+        /// </summary>
+        private void AsyncRead(TcpClient sock)
+        {
+            StateObject m_state = new StateObject();
+            m_state.client = sock;             // 在状态中保存接口变量
+
+            NetworkStream ns = sock.GetStream();    // 获得网络数据流
+
+            AddInfo("client connected.");
+
+            if (ns.CanRead)
+            {
+                try
+                {
+                    // Only one read is pending at a time; EndAsyncRead queues the next one after
+                    // it copies the data.
+                    ns.BeginRead(m_state.buffer, 0, StateObject.BufferSize, new AsyncCallback(EndAsyncRead), m_state);
+                }
+                catch (Exception ex)
+                {
+                    AddInfo("Read Err " + ex.ToString());
+                }
+            }
+        }
+        /// <summary>
+        /// 异步读取结束
+        /// </summary>
+        private void EndAsyncRead(IAsyncResult ar)
+        {
+            try
+            {
+                StateObject m_state = (StateObject)(ar.AsyncState);
+                if (m_state.client == null)
+                {
+                    return;
+                }
+                if (!m_state.client.Connected)
+                {
+                    return;
+                }
+                int intBytes;
+                NetworkStream ns = m_state.client.GetStream();   // 读取网络数据流
+                intBytes = ns.EndRead(ar);                       // 读取的字节数
+                m_state.totalBytesRead += intBytes;              // netstream中可读取的字节数
+                if (intBytes > 0)
+                {
+                    // The chunk is copied because the 2 MB state buffer is reused by the next
+                    // read.
+                    byte[] abyt = new byte[intBytes];
+
+                    Array.Copy(m_state.buffer, 0, abyt, 0, intBytes);
+                    m_datagramQueue.Enqueue(abyt);
+                    ns.BeginRead(m_state.buffer, 0, StateObject.BufferSize, new AsyncCallback(EndAsyncRead), m_state);
+                }
+                else
+                {
+                    // A zero-byte read means the peer closed the connection, so the client is
+                    // closed and no further read is queued.
+                    ns.Close();            // 关闭网络连接
+                    m_state.client.Close();
+                    ns = null;
+                    m_state = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                AddInfo("EndAsyncRead Err " + ex.Message);
+            }
+        }
+
+        private void CheckDatagramQueue(object state)
+        {
+            while (m_run)
+            {
+                // The network thread fills the queue and this loop drains it, so the chunks are
+                // processed strictly in arrival order.
+                if (m_socketClient != null && m_datagramQueue.Count > 0)
+                {
+                    byte[] datagram = m_datagramQueue.Dequeue();
+                    ResolveBuffer(datagram);
+                    Thread.Sleep(1);
+                }
+                else
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// 解析网络发送过来的数据： 60 xxxxxx xxxxxx 个数据字节 44 操作码  数据流 62
+        /// </summary>
+        protected virtual void ResolveBuffer(byte[] buffer)
+        {
+            m_recvCount++;
+            try
+            {
+                GameByteArray bytes = new GameByteArray();
+                bytes.writeBytes(buffer);
+                AddInfo("recv len = " + bytes.DataCount);
+                bytes.position = 0;
+
+                // A chunk starting with 255 begins a new frame only when no partial frame is
+                // pending. Otherwise it counts as a continuation, even if its first byte is 255.
+                if (buffer[0] == 255 && LeftBuffer == null)
+                {
+                    LeftBuffer = new GameByteArray();
+                    bytes.readUnsignedByte();
+                    needLen = bytes.readInt();
+                    // A whole frame fits in this chunk. Any bytes after needLen in the same chunk
+                    // are not kept.
+                    if (needLen <= bytes.bytesAvailable)
+                    {
+                        GameByteArray ba = new GameByteArray();
+                        bytes.readBytes(ba, 0, needLen);
+                        CheckReplayHandle handle = CheckReplyDatagram;
+                        // Each complete frame is decoded on a thread-pool thread, so OnRecved can
+                        // fire on different threads and out of order.
+                        handle.BeginInvoke(ba, null, null);
+                        LeftBuffer = null;
+                    }
+                    else
+                    {
+                        // Stores the partial body. Later chunks are appended until exactly needLen
+                        // bytes are held.
+                        LeftBuffer.writeBytes(bytes.Buffer, bytes.position, bytes.bytesAvailable);
+                    }
+                }
+                else
+                {
+                    LeftBuffer.writeBytes(bytes.Buffer, bytes.position, bytes.bytesAvailable);
+                    // The frame completes only when the length is exactly equal. If a chunk
+                    // overshoots, nothing is dispatched, and every later chunk is appended to this
+                    // same buffer.
+                    if (LeftBuffer.DataCount == needLen)
+                    {
+                        LeftBuffer.position = 0;
+                        GameByteArray ba = new GameByteArray();
+                        LeftBuffer.readBytes(ba, 0, needLen);
+                        CheckReplayHandle handle = CheckReplyDatagram;
+                        handle.BeginInvoke(ba, null, null);
+                        LeftBuffer = null;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private delegate void CheckReplayHandle(GameByteArray m_Buffer);
+
+        private void CheckReplyDatagram(GameByteArray m_Buffer)
+        {
+            m_Buffer.position = 0;
+            // The body must start with 60 and end with 62, or it is ignored.
+            if (m_Buffer.bytesAvailable <= 0 || m_Buffer.Buffer[0] != 60 || m_Buffer.Buffer[m_Buffer.DataCount - 1] != 62)
+            {
+                return;
+            }
+            m_Buffer.readByte();    // 60
+            while (m_Buffer.bytesAvailable > 0)
+            {
+                byte actByte = m_Buffer.readByte();
+                if (actByte == 44)
+                {
+                    break;
+                }
+            }
+            // The position is now just past the 44 byte. Subtracting the 60 byte and the 44 byte
+            // gives the name length; with the 44 at index 6, the name is 5 bytes.
+            int clen = m_Buffer.position - 2;
+            m_Buffer.position = 1;
+            String clientName = m_Buffer.readUTFBytes(clen);
+            byte eChar = m_Buffer.readByte();
+            int code = m_Buffer.readInt();
+            Common.Foundation.GameByteArray bytes = new Common.Foundation.GameByteArray();
+
+            // Takes everything between the code and the closing 62 as the payload.
+            m_Buffer.readBytes(bytes, 0, m_Buffer.bytesAvailable - 1);
+
+            if (OnRecved != null)
+            {
+                MessagePackage package = new MessagePackage();
+                package.ClientName = clientName;
+                package.Code = code;
+                package.Data = bytes.Buffer;
+
+                OnRecved(this, package);
+            }
+        }
+
+        public void Send(GameByteArray datagram)
+        {
+            Send(datagram.Buffer);
+        }
+
+        /// <summary>
+        /// 数据发送
+        /// </summary>
+        public void Send(byte[] datagram)
+        {
+            try
+            {
+                if (datagram == null || datagram.Length == 0)
+                {
+                    return;
+                }
+                // Sending on a missing or closed socket first reconnects synchronously, and that
+                // reconnect itself sends the welcome message.
+                if (m_socketClient == null || m_socketClient.Client == null || !m_socketClient.Client.Connected)
+                {
+                    MyConnect();
+                }
+
+                m_socketClient.Client.Send(datagram);
+                AddInfo("send text len = " + datagram.Length.ToString());
+            }
+            catch (Exception ex)
+            {
+                AddInfo("send exception: " + ex.Message);
+
+                // Any send failure drops the socket, so the next Send reconnects.
+                Disconnect();
+            }
+        }
+
+        private void AddInfo(string message)
+        {
+        }
+    }
+
+    internal class StateObject
+    {
+        public TcpClient client;                        // 接口
+        public int totalBytesRead;                         // 从netstream中读取的字节数
+        /// <summary>
+        /// Each connection holds one 2 MB receive buffer.
+        /// </summary>
+        public const int BufferSize = 1024 * 1024 * 2;     // 缓冲区大小
+        public byte[] buffer = new byte[BufferSize];       // 缓冲区
+        public string readType;
+    }
+}
