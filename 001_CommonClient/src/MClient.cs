@@ -38,9 +38,8 @@ namespace Common.Client
         public void InitClient(string clientName, string ip, int port, WelcomInfo welcom)
         {
             Welcom = welcom;
-            logPath = GetType().Assembly.Location;
-            // The path is cut at the last backslash, which assumes a Windows path separator.
-            logPath = logPath.Substring(0, logPath.LastIndexOf("\\"));
+            // The log goes into a Log folder beside this assembly, on any path separator.
+            logPath = Path.GetDirectoryName(GetType().Assembly.Location);
             logPath = Path.Combine(logPath, "Log");
             if (!Directory.Exists(logPath))
             {
@@ -305,44 +304,29 @@ namespace Common.Client
                 AddInfo("recv len = " + bytes.DataCount);
                 bytes.position = 0;
 
-                // A chunk starting with 255 begins a new frame only when no partial frame is
-                // pending. Otherwise it counts as a continuation, even if its first byte is 255.
-                if (buffer[0] == 255 && LeftBuffer == null)
+                while (bytes.bytesAvailable > 0)
                 {
-                    LeftBuffer = new GameByteArray();
-                    bytes.readUnsignedByte();
-                    needLen = bytes.readInt();
-                    // A whole frame fits in this chunk. Any bytes after needLen in the same chunk
-                    // are not kept.
-                    if (needLen <= bytes.bytesAvailable)
+                    // A 255 begins a new frame only when no partial frame is pending. Otherwise it
+                    // counts as a continuation, even if it is 255.
+                    if (buffer[bytes.position] == 255 && LeftBuffer == null)
                     {
-                        GameByteArray ba = new GameByteArray();
-                        bytes.readBytes(ba, 0, needLen);
-                        CheckReplayHandle handle = CheckReplyDatagram;
-                        // Each complete frame is decoded on a thread-pool thread, so OnRecved can
-                        // fire on different threads and out of order.
-                        handle.BeginInvoke(ba, null, null);
-                        LeftBuffer = null;
+                        LeftBuffer = new GameByteArray();
+                        bytes.readUnsignedByte();
+                        needLen = bytes.readInt();
                     }
-                    else
-                    {
-                        // Stores the partial body. Later chunks are appended until exactly needLen
-                        // bytes are held.
-                        LeftBuffer.writeBytes(bytes.Buffer, bytes.position, bytes.bytesAvailable);
-                    }
-                }
-                else
-                {
-                    LeftBuffer.writeBytes(bytes.Buffer, bytes.position, bytes.bytesAvailable);
-                    // The frame completes only when the length is exactly equal. If a chunk
-                    // overshoots, nothing is dispatched, and every later chunk is appended to this
-                    // same buffer.
+                    // Takes only the bytes that the pending frame still needs; what follows in the
+                    // chunk begins the next frame.
+                    int take = Math.Min(needLen - LeftBuffer.DataCount, bytes.bytesAvailable);
+                    LeftBuffer.writeBytes(buffer, bytes.position, take);
+                    bytes.position += take;
                     if (LeftBuffer.DataCount == needLen)
                     {
                         LeftBuffer.position = 0;
                         GameByteArray ba = new GameByteArray();
                         LeftBuffer.readBytes(ba, 0, needLen);
                         CheckReplayHandle handle = CheckReplyDatagram;
+                        // Each complete frame is decoded on a thread-pool thread, so OnRecved can
+                        // fire on different threads and out of order.
                         handle.BeginInvoke(ba, null, null);
                         LeftBuffer = null;
                     }
@@ -430,8 +414,24 @@ namespace Common.Client
             }
         }
 
+        private static readonly object m_logLock = new object();
+
+        /// <summary>
+        /// Appends one line with the time to logPath. Several threads and clients share the file,
+        /// and a failed write is dropped, since this is called inside catch blocks.
+        /// </summary>
         private void AddInfo(string message)
         {
+            try
+            {
+                lock (m_logLock)
+                {
+                    File.AppendAllText(logPath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff ") + message + Environment.NewLine);
+                }
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 
