@@ -18,7 +18,7 @@ namespace Common.Tests
             Assert.Equal(expected, BMessage.GetBytes("Alpha", 7));
         }
 
-        public static ServiceRetData NewRetData()
+        private static ServiceRetData NewRetData()
         {
             DataTable table = new DataTable("Items");
             table.Columns.Add("Name", typeof(string));
@@ -31,7 +31,7 @@ namespace Common.Tests
         }
 
         // The bytes between the code and the closing 62.
-        public static byte[] Payload(byte[] datagram, string name)
+        private static byte[] Payload(byte[] datagram, string name)
         {
             int start = 5 + 1 + Encoding.UTF8.GetByteCount(name) + 1 + 4;
             return datagram.Skip(start).Take(datagram.Length - start - 1).ToArray();
