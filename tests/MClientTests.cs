@@ -125,6 +125,22 @@ namespace Common.Tests
             Thread.Sleep(50);
             ns.Write(rest, rest.Length - 8, 8);
             Assert.Equal(new[] { 2004, 2005 }, Codes(2));
+
+            // The first read ends inside the 5-byte header.
+            ns.Write(first, 0, 3);
+            ns.Flush();
+            Thread.Sleep(50);
+            ns.Write(first, 3, first.Length - 3);
+            Assert.Equal(new[] { 2004 }, Codes(1));
+
+            // A part of a frame from the old connection is not joined to the new one.
+            ns.Write(first, 0, 10);
+            ns.Flush();
+            Thread.Sleep(300);
+            ns = ConnectAndReadWelcome();
+            byte[] next = BMessage.GetBytes("Alpha", 2006, sent);
+            ns.Write(next, 0, next.Length);
+            Assert.Equal(new[] { 2006 }, Codes(1));
             Assert.False(m_received.TryTake(out package, 200));
         }
 

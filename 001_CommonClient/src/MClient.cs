@@ -1,8 +1,10 @@
 using Common.Foundation;
 using Common.Interface.Default;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -20,7 +22,7 @@ namespace Common.Client
         private int m_recvCount;
         private bool m_run;
         
-        private Queue<Byte[]> m_datagramQueue;
+        private ConcurrentQueue<Byte[]> m_datagramQueue;
 
         public MClient(string ip, int port, WelcomInfo welcom)
         {
@@ -64,6 +66,7 @@ namespace Common.Client
         public WelcomInfo Welcom { get; set; }
         private string logPath { get; set; }
         private GameByteArray LeftBuffer;
+        private byte[] LeftHead;
         private int needLen;
 
         public bool Connected
@@ -92,8 +95,10 @@ namespace Common.Client
                 if (m_socketClient != null)
                     Disconnect();
                 // A new queue is created on every connect, so chunks not yet processed from the
-                // previous connection are lost.
-                m_datagramQueue = new Queue<byte[]>();
+                // previous connection are lost, and so is a frame that it left incomplete.
+                m_datagramQueue = new ConcurrentQueue<byte[]>();
+                LeftBuffer = null;
+                LeftHead = null;
                 m_socketClient = new TcpClient(IpAddress, Port);
                 m_socketClient.ReceiveTimeout = 30000;
                 if (m_socketClient != null && m_socketClient.Connected)
@@ -127,7 +132,9 @@ namespace Common.Client
 
         private void StartConnect()
         {
-            m_datagramQueue = new Queue<byte[]>();
+            m_datagramQueue = new ConcurrentQueue<byte[]>();
+            LeftBuffer = null;
+            LeftHead = null;
             m_socketClient = new TcpClient();
             m_socketClient.ReceiveTimeout = 30000;
             // Connects asynchronously; the welcome message and reading start in EndConnect, not
@@ -277,9 +284,9 @@ namespace Common.Client
             {
                 // The network thread fills the queue and this loop drains it, so the chunks are
                 // processed strictly in arrival order.
-                if (m_socketClient != null && m_datagramQueue.Count > 0)
+                byte[] datagram;
+                if (m_socketClient != null && m_datagramQueue.TryDequeue(out datagram))
                 {
-                    byte[] datagram = m_datagramQueue.Dequeue();
                     ResolveBuffer(datagram);
                     Thread.Sleep(1);
                 }
@@ -299,6 +306,12 @@ namespace Common.Client
             m_recvCount++;
             try
             {
+                if (LeftHead != null)
+                {
+                    // The last chunk ended inside a frame header.
+                    buffer = LeftHead.Concat(buffer).ToArray();
+                    LeftHead = null;
+                }
                 GameByteArray bytes = new GameByteArray();
                 bytes.writeBytes(buffer);
                 AddInfo("recv len = " + bytes.DataCount);
@@ -310,6 +323,12 @@ namespace Common.Client
                     // counts as a continuation, even if it is 255.
                     if (buffer[bytes.position] == 255 && LeftBuffer == null)
                     {
+                        if (bytes.bytesAvailable < 5)
+                        {
+                            // The rest of the header comes with the next chunk.
+                            LeftHead = buffer.Skip(bytes.position).ToArray();
+                            break;
+                        }
                         LeftBuffer = new GameByteArray();
                         bytes.readUnsignedByte();
                         needLen = bytes.readInt();
@@ -332,8 +351,9 @@ namespace Common.Client
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                AddInfo("ResolveBuffer Err " + ex.Message);
             }
         }
 
