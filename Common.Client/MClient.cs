@@ -211,8 +211,8 @@ namespace Common.Client
         /// </summary>
         private void AsyncRead(TcpClient sock)
         {
-            StateObject m_state = new StateObject();
-            m_state.client = sock;             // 在状态中保存接口变量
+            StateObject state = new StateObject();
+            state.client = sock;               // 在状态中保存接口变量
 
             NetworkStream ns = sock.GetStream();    // 获得网络数据流
 
@@ -224,7 +224,7 @@ namespace Common.Client
                 {
                     // Only one read is pending at a time; EndAsyncRead queues the next one after
                     // it copies the data.
-                    ns.BeginRead(m_state.buffer, 0, StateObject.BufferSize, new AsyncCallback(EndAsyncRead), m_state);
+                    ns.BeginRead(state.buffer, 0, StateObject.BufferSize, new AsyncCallback(EndAsyncRead), state);
                 }
                 catch (Exception ex)
                 {
@@ -239,37 +239,34 @@ namespace Common.Client
         {
             try
             {
-                StateObject m_state = (StateObject)(ar.AsyncState);
-                if (m_state.client == null)
+                StateObject state = (StateObject)ar.AsyncState;
+                if (state.client == null)
                 {
                     return;
                 }
-                if (!m_state.client.Connected)
+                if (!state.client.Connected)
                 {
                     return;
                 }
-                int intBytes;
-                NetworkStream ns = m_state.client.GetStream();   // 读取网络数据流
-                intBytes = ns.EndRead(ar);                       // 读取的字节数
-                m_state.totalBytesRead += intBytes;              // netstream中可读取的字节数
+                NetworkStream ns = state.client.GetStream();   // 读取网络数据流
+                int intBytes = ns.EndRead(ar);                 // 读取的字节数
+                state.totalBytesRead += intBytes;              // netstream中可读取的字节数
                 if (intBytes > 0)
                 {
                     // The chunk is copied because the 2 MB state buffer is reused by the next
                     // read.
-                    byte[] abyt = new byte[intBytes];
+                    byte[] chunk = new byte[intBytes];
 
-                    Array.Copy(m_state.buffer, 0, abyt, 0, intBytes);
-                    m_datagramQueue.Enqueue(abyt);
-                    ns.BeginRead(m_state.buffer, 0, StateObject.BufferSize, new AsyncCallback(EndAsyncRead), m_state);
+                    Array.Copy(state.buffer, 0, chunk, 0, intBytes);
+                    m_datagramQueue.Enqueue(chunk);
+                    ns.BeginRead(state.buffer, 0, StateObject.BufferSize, new AsyncCallback(EndAsyncRead), state);
                 }
                 else
                 {
                     // A zero-byte read means the peer closed the connection, so the client is
                     // closed and no further read is queued.
                     ns.Close();            // 关闭网络连接
-                    m_state.client.Close();
-                    ns = null;
-                    m_state = null;
+                    state.client.Close();
                 }
             }
             catch (Exception ex)
@@ -341,12 +338,12 @@ namespace Common.Client
                     if (LeftBuffer.DataCount == needLen)
                     {
                         LeftBuffer.position = 0;
-                        GameByteArray ba = new GameByteArray();
-                        LeftBuffer.readBytes(ba, 0, needLen);
-                        CheckReplayHandle handle = CheckReplyDatagram;
+                        GameByteArray body = new GameByteArray();
+                        LeftBuffer.readBytes(body, 0, needLen);
+                        CheckReplyHandle handle = CheckReplyDatagram;
                         // Each complete frame is decoded on a thread-pool thread, so OnRecved can
                         // fire on different threads and out of order.
-                        handle.BeginInvoke(ba, null, null);
+                        handle.BeginInvoke(body, null, null);
                         LeftBuffer = null;
                     }
                 }
@@ -357,20 +354,20 @@ namespace Common.Client
             }
         }
 
-        private delegate void CheckReplayHandle(GameByteArray m_Buffer);
+        private delegate void CheckReplyHandle(GameByteArray body);
 
-        private void CheckReplyDatagram(GameByteArray m_Buffer)
+        private void CheckReplyDatagram(GameByteArray body)
         {
-            m_Buffer.position = 0;
+            body.position = 0;
             // The body must start with 60 and end with 62, or it is ignored.
-            if (m_Buffer.bytesAvailable <= 0 || m_Buffer.Buffer[0] != 60 || m_Buffer.Buffer[m_Buffer.DataCount - 1] != 62)
+            if (body.bytesAvailable <= 0 || body.Buffer[0] != 60 || body.Buffer[body.DataCount - 1] != 62)
             {
                 return;
             }
-            m_Buffer.readByte();    // 60
-            while (m_Buffer.bytesAvailable > 0)
+            body.readByte();    // 60
+            while (body.bytesAvailable > 0)
             {
-                byte actByte = m_Buffer.readByte();
+                byte actByte = body.readByte();
                 if (actByte == 44)
                 {
                     break;
@@ -378,22 +375,22 @@ namespace Common.Client
             }
             // The position is now just past the 44 byte. Subtracting the 60 byte and the 44 byte
             // gives the name length; with the 44 at index 6, the name is 5 bytes.
-            int clen = m_Buffer.position - 2;
-            m_Buffer.position = 1;
-            String clientName = m_Buffer.readUTFBytes(clen);
-            byte eChar = m_Buffer.readByte();
-            int code = m_Buffer.readInt();
-            Common.Foundation.GameByteArray bytes = new Common.Foundation.GameByteArray();
+            int nameLength = body.position - 2;
+            body.position = 1;
+            String clientName = body.readUTFBytes(nameLength);
+            body.readByte();    // 44
+            int code = body.readInt();
+            GameByteArray payload = new GameByteArray();
 
             // Takes everything between the code and the closing 62 as the payload.
-            m_Buffer.readBytes(bytes, 0, m_Buffer.bytesAvailable - 1);
+            body.readBytes(payload, 0, body.bytesAvailable - 1);
 
             if (OnRecved != null)
             {
                 MessagePackage package = new MessagePackage();
                 package.ClientName = clientName;
                 package.Code = code;
-                package.Data = bytes.Buffer;
+                package.Data = payload.Buffer;
 
                 OnRecved(this, package);
             }
