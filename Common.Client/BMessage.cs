@@ -28,22 +28,22 @@ namespace Common.Client
             // Body layout is 60, UTF-8 client name, 44, a 4-byte code, payload, 62. A receiver
             // finds the end of the name by scanning for the 44 byte, so a name containing that
             // byte splits in the wrong place.
-            GameByteArray dBuffer = new GameByteArray();
-            dBuffer.writeByte(60);
-            dBuffer.writeBytes(Encoding.UTF8.GetBytes(clientName));
-            dBuffer.writeByte(44);
-            dBuffer.writeInt(code);
-            dBuffer.writeBytes(data);
-            dBuffer.writeByte(62);
-            dBuffer.position = 0;
+            GameByteArray body = new GameByteArray();
+            body.writeByte(60);
+            body.writeBytes(Encoding.UTF8.GetBytes(clientName));
+            body.writeByte(44);
+            body.writeInt(code);
+            body.writeBytes(data);
+            body.writeByte(62);
+            body.position = 0;
 
 
             // Outer frame is a 255 marker, then the body length, then the body. For a 5-byte name
             // and no payload, the body is 1+5+1+4+1 = 12 bytes and the datagram is 17.
             GameByteArray datagram = new GameByteArray();
             datagram.writeByte(255);
-            datagram.writeInt(dBuffer.bytesAvailable);
-            datagram.writeBytes(dBuffer.Buffer);
+            datagram.writeInt(body.bytesAvailable);
+            datagram.writeBytes(body.Buffer);
             datagram.position = 0;
             return datagram.Buffer;
         }
@@ -55,7 +55,6 @@ namespace Common.Client
         /// </summary>
         public static ServiceRetData GetResult(string clientName, byte[] info)
         {
-            ServiceRetData ret = new ServiceRetData();
             byte[] data = EFile.AESDecrypt(info, clientName);
             return ClientJsonParse.FromJsonTo<ServiceRetData>(Encoding.UTF8.GetString(data));
         }

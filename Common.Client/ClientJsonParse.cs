@@ -13,11 +13,11 @@ namespace Common.Client
         /// </summary>
         public static object GetDictionary<T>(string jsonStr)
         {
-            JsonSerializer json = new JsonSerializer();
-            json.MissingMemberHandling = MissingMemberHandling.Ignore;
-            json.NullValueHandling = NullValueHandling.Ignore;
+            JsonSerializer serializer = new JsonSerializer();
+            serializer.MissingMemberHandling = MissingMemberHandling.Ignore;
+            serializer.NullValueHandling = NullValueHandling.Ignore;
             StringReader strReader = new StringReader(jsonStr);
-            return json.Deserialize(new JsonTextReader(strReader), typeof(T));
+            return serializer.Deserialize(new JsonTextReader(strReader), typeof(T));
         }
 
         /// <summary>
@@ -26,15 +26,15 @@ namespace Common.Client
         /// </summary>
         public static String ToJson(Object item)
         {
-            StringWriter json = new StringWriter(CultureInfo.InvariantCulture);
-            JsonSerializer jserializer = new JsonSerializer();
-            jserializer.ReferenceLoopHandling = ReferenceLoopHandling.Ignore;
-            using (JsonWriter jsonWriter = new JsonTextWriter(json))
+            StringWriter text = new StringWriter(CultureInfo.InvariantCulture);
+            JsonSerializer serializer = new JsonSerializer();
+            serializer.ReferenceLoopHandling = ReferenceLoopHandling.Ignore;
+            using (JsonWriter jsonWriter = new JsonTextWriter(text))
             {
                 jsonWriter.Formatting = Formatting.Indented;
-                jserializer.Serialize(jsonWriter, item);
+                serializer.Serialize(jsonWriter, item);
             }
-            return json.ToString();
+            return text.ToString();
         }
 
         /// <summary>
@@ -53,8 +53,6 @@ namespace Common.Client
             s.ReferenceLoopHandling = ReferenceLoopHandling.Serialize;
             try
             {
-                // This deserializes the same text twice and discards the first result.
-                JsonConvert.DeserializeObject<T>(jsonString, s);
                 return JsonConvert.DeserializeObject<T>(jsonString, s);
             }
             catch (Exception)
