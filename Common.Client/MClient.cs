@@ -2,7 +2,6 @@ using Common.Foundation;
 using Common.Interface.Default;
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
